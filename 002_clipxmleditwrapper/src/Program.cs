@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using RSG.Base.Logging;
 using RSG.Base.OS;
 
 namespace clipxmleditwrapper
@@ -43,8 +42,8 @@ namespace clipxmleditwrapper
 		static void Main(string[] args)
 		{
             LongOption[] lo = new LongOption[] {
-                new LongOption(OPTION_XML, LongOption.ArgType.Required, "convert to xml format."),
-                new LongOption(OPTION_CLIP, LongOption.ArgType.Required, "convert to clip format."),
+                new LongOption(OPTION_XML, LongOption.ArgType.None, "convert to xml format."),
+                new LongOption(OPTION_CLIP, LongOption.ArgType.None, "convert to clip format."),
                 new LongOption(OPTION_EXE, LongOption.ArgType.Optional, "clip executable.")
             };
             Getopt g = new Getopt(args, lo);
