@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Diagnostics;
 using RSG.Base.OS;
 
@@ -51,6 +52,12 @@ namespace clipxmleditwrapper
             bool isClip = g.HasOption(OPTION_CLIP);
             String clipEditExe = g[OPTION_EXE] as String;
             string[] clips = g.TrailingOptions;
+            if (clipEditExe == null)
+            {
+                Console.Error.WriteLine("--exe=<clip executable> is needed.");
+                Environment.ExitCode = 1;
+                return;
+            }
             
             String commandLine = String.Empty;      
             // The two flags are not exclusive: both, one or neither may be passed through.
@@ -62,10 +69,11 @@ namespace clipxmleditwrapper
             {
                 commandLine += "-toClip ";
             }
-            // Clip paths are joined with commas, for example "a.clip" and "b.clip" give "-clips
-            // a.clip,b.clip". With no trailing arguments the line ends in "-clips ".
-            commandLine += "-clips " + String.Join(",", clips);
-            RunProcess(clipEditExe, commandLine);
+            // Clip paths are quoted, so a path may hold spaces, and joined with commas, for example
+            // "a.clip" and "b.clip" give -clips "a.clip","b.clip", which the converter reads as
+            // a.clip,b.clip. With no trailing arguments the line ends in "-clips ".
+            commandLine += "-clips " + String.Join(",", clips.Select(clip => "\"" + clip + "\""));
+            Environment.ExitCode = RunProcess(clipEditExe, commandLine);
       	}
 	}
 }
