@@ -34,8 +34,7 @@ namespace cliplocator
             // would block and WaitForExit would never return.
             p.StandardOutput.ReadToEnd();
             p.WaitForExit();
-            int exitCode = p.ExitCode;
-            return exitCode;
+            return p.ExitCode;
         }
 
         private static void ProcessClip(CommandOptions options, String file, bool open_local, bool open_p4, MClip.ClipType type)
@@ -71,7 +70,7 @@ namespace cliplocator
                     }
                     else if (open_p4)
                     {
-                        RSG.SourceControl.Perforce.P4 p4 = new RSG.SourceControl.Perforce.P4();
+                        P4 p4 = new P4();
                         p4.Connect();
 
                         ICollection<String> files = new List<String>();

@@ -34,9 +34,9 @@ namespace clipxmleditwrapper
             Process proc = Process.Start(start);
             // Read all redirected output before waiting, because a child that fills the pipe
             // buffer would block and WaitForExit would never return.
-            String output = proc.StandardOutput.ReadToEnd();
+            proc.StandardOutput.ReadToEnd();
             proc.WaitForExit();
-            return (proc.ExitCode);
+            return proc.ExitCode;
         }
 
 		// Main entry-point.
